@@ -1,0 +1,5 @@
+public enum AspectRatioExtended {
+	iPhone,
+	iPad,
+	NAN
+}

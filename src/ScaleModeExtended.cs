@@ -1,0 +1,5 @@
+public enum ScaleModeExtended {
+	ScaleToFit,
+	ScaleToFill,
+	NAN
+}
