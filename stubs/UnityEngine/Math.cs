@@ -60,9 +60,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				var ex = MathF.Asin(Math.Clamp(-2 * (y * z - w * x), -1, 1));
+				float r10 = 2 * (x * y + w * z), r11 = 1 - 2 * (x * x + z * z);
+				var ex = MathF.Atan2(-2 * (y * z - w * x), MathF.Sqrt(r10 * r10 + r11 * r11));
 				var ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
-				var ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+				var ez = MathF.Atan2(r10, r11);
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
 		}
@@ -70,7 +71,7 @@ namespace UnityEngine
 		static float Degrees(float radians)
 		{
 			var d = MathF.Round(radians * 180 / MathF.PI, 3);
-			return d < 0 ? d + 360 : d >= 360 ? d - 360 : d;
+			return d < 0 ? d + 360 : d >= 360 ? d - 360 : d + 0f;
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
