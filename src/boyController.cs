@@ -408,7 +408,7 @@ public class boyController : MonoBehaviour
 				joyMove *= 5*joystickCircle.outputForce;
 				
 				// Joystick regular
-				if(joyMove.x > 0.4f)
+				if(joyMove.x > 4.0f)
 					joyHorizontal = 2;
 				else if(joyMove.x > 1.0f)
 					joyHorizontal = 1;
