@@ -1,5 +1,8 @@
 using System.IO;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts the example as the start does (its options, then its typed commands), on a
 // fresh saved game and phone.
