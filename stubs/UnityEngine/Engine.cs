@@ -54,7 +54,6 @@ namespace UnityEngine
 		// Takes an object out of the scene, as a prefab that Instantiate copies.
 		public static GameObject Asset(GameObject go)
 		{
-			go.asset = true;
 			objects.Remove(go);
 			foreach (var child in go.transform.children)
 				Asset(child.gameObject);

@@ -51,7 +51,6 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool asset;
 
 		public GameObject(string name)
 		{
