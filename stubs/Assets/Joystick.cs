@@ -35,11 +35,13 @@ public class JoystickCircle : Joystick
 	public override void Update()
 	{
 		var touch = HeldTouch();
+		outputAngleRad = outputForce = 0;
+		if (touch == null) return;
 		var rect = guiTexture.screenRect;
-		var dx = touch == null ? 0 : touch.Value.position.x - (rect.x + rect.width / 2);
-		var dy = touch == null ? 0 : touch.Value.position.y - (rect.y + rect.height / 2);
-		outputAngleRad = touch == null ? 0 : System.MathF.Atan2(dx, dy);
-		outputForce = touch == null ? 0 : System.Math.Min(1, System.MathF.Sqrt(dx * dx + dy * dy) / (rect.width / 2));
+		var dx = touch.Value.position.x - (rect.x + rect.width / 2);
+		var dy = touch.Value.position.y - (rect.y + rect.height / 2);
+		outputAngleRad = System.MathF.Atan2(dx, dy);
+		outputForce = System.Math.Min(1, System.MathF.Sqrt(dx * dx + dy * dy) / (rect.width / 2));
 	}
 }
 
