@@ -21,7 +21,8 @@ public class ObjectRenderSorting : MonoBehaviour {
 		if(!renderer || !renderer.sharedMaterial || applyToChildren){
 			if(applyToChildren){
 				foreach(Transform tf in transform){
-					tf.renderer.sharedMaterial.renderQueue = queue;
+					if(tf.renderer)
+						tf.renderer.sharedMaterial.renderQueue = queue;
 				}
 			}else{
 				print("No renderer found on this GameObject. Check the applyToChildren box to apply settings to children");

@@ -102,6 +102,7 @@ public class ComponentTests : GameTest
 		Engine.Scenes["sorting"] = () =>
 		{
 			var parent = new GameObject("Parent");
+			new GameObject("Group").transform.parent = parent.transform;
 			new GameObject("Child").AddComponent<Renderer>().transform.parent = parent.transform;
 			parent.AddComponent<ObjectRenderSorting>().applyToChildren = true;
 			new GameObject("Bare").AddComponent<ObjectRenderSorting>();
