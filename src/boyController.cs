@@ -1047,18 +1047,6 @@ public class boyController : MonoBehaviour
 				
 				actualSpeed = camSpeed;
 				
-				if(difference.x > actualSpeed)
-					difference.x = actualSpeed;
-					
-				if(difference.x < -actualSpeed)
-					difference.x = -actualSpeed;
-					
-				if(difference.y > actualSpeed)
-					difference.y = actualSpeed;
-					
-				if(difference.y < -actualSpeed)
-					difference.y = -actualSpeed;
-				
 				if(Mathf.Abs(difference.x) > 39)
 					if(actualSpeed > 0)
 						actualSpeed = 100;
@@ -1070,6 +1058,18 @@ public class boyController : MonoBehaviour
 						actualSpeed = 100;
 					else
 						actualSpeed = -100;
+				
+				if(difference.x > actualSpeed)
+					difference.x = actualSpeed;
+					
+				if(difference.x < -actualSpeed)
+					difference.x = -actualSpeed;
+					
+				if(difference.y > actualSpeed)
+					difference.y = actualSpeed;
+					
+				if(difference.y < -actualSpeed)
+					difference.y = -actualSpeed;
 				
 				if(difference.x > 0.2f || difference.x < -0.2f)
 				{
