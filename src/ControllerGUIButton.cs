@@ -21,10 +21,12 @@ public class ControllerGUIButton : MonoBehaviour {
 	private bool isHitOnGui;
 	private bool hasTouchOnGui;
 	private bool isResetPreviously;
+	private int lastFramePolled;
 
 	public ControllerGUIButton(){
 		lastFingerId = -1;
 		isResetPreviously = true;
+		lastFramePolled = -1;
 	}
 	
 	public virtual void Start()
@@ -36,8 +38,11 @@ public class ControllerGUIButton : MonoBehaviour {
 	
 	public virtual void OnGUI()
 	{
-		// OnGUI can be called more than once per frame, so the touches are polled once per GUI
-		// event.
+		// OnGUI can be called more than once per frame, so the touches are polled on its first
+		// call in each frame.
+		if (lastFramePolled == Time.frameCount)
+			return;
+		lastFramePolled = Time.frameCount;
 		TouchControl();
 	}
 	

@@ -21,7 +21,7 @@ namespace UnityEngine
 		static readonly List<(Object target, float at)> destroys = new List<(Object, float)>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static List<MonoBehaviour> building;
-		static int frame;
+		internal static int frame;
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
 		class Routine
@@ -164,6 +164,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime => Engine.deltaTime;
+		public static int frameCount => Engine.frame;
 	}
 
 	public static class Application
