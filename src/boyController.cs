@@ -101,18 +101,18 @@ public class boyController : MonoBehaviour
 		
 		private Transform activePlatform;
 		
-		// Amélioration 1
+		// Moving platform
 		private Vector3 activeLocalPlatformPoint;
 		private Vector3 activeGlobalPlatformPoint;
 		private Vector3 lastPlatformVelocity;
 		
-		// Amélioration 2
+		// Air speed reference
 		private float referenceVitesseInitiale = 0;
 		
-		// Amélioration 3
+		// Wall climb cooldown
 		private float CanClimbCallback = 0;
 		
-		// Amélioration 6
+		// Rope cooldown
 		private float RopeCallback = 0;
 		
 		// Reference to move
@@ -273,7 +273,7 @@ public class boyController : MonoBehaviour
 			
 			activePlatform = null;
 			
-			// Optimisations 1
+			// Small screens: lower quality
 			if(Screen.width < 1000)
 			{
 				QualitySettings.SetQualityLevel(2, true);
