@@ -220,14 +220,12 @@ public class boyController : MonoBehaviour
 			// Initialize the game
 			this.transform.position = spawn.transform.position;
 			
-			var spawnX = this.transform.position.x;
 			var CameraPos = MainCamera.position;
-			CameraPos.x = spawnX;
+			CameraPos.x = this.transform.position.x;
 			MainCamera.position = CameraPos;
 			
-			var spawnY = this.transform.position.y;
 			CameraPos = MainCamera.position;
-			CameraPos.y = spawnY;
+			CameraPos.y = this.transform.position.y;
 			MainCamera.position = CameraPos;
 			
 			ReferenceZ = this.transform.position.z;
@@ -242,14 +240,12 @@ public class boyController : MonoBehaviour
 				transform.position = new Vector3(xPos, transform.position.y, transform.position.z);
 				transform.position = new Vector3(transform.position.x, yPos, transform.position.z);
 				
-				var CameraX = transform.position.x;
 				CameraPos = MainCamera.position;
-				CameraPos.x = CameraX;
+				CameraPos.x = transform.position.x;
 				MainCamera.position = CameraPos;
 				
-				var CameraY = transform.position.y;
 				CameraPos = MainCamera.position;
-				CameraPos.y = CameraY;
+				CameraPos.y = transform.position.y;
 				MainCamera.position = CameraPos;
 				
 				Presentation.transform.position = new Vector3(Presentation.transform.position.x, 100, Presentation.transform.position.z);
@@ -264,11 +260,10 @@ public class boyController : MonoBehaviour
 				StartCoroutine(effacePresentation(2));
 			}
 			
-			GameObject Effects = null;
 			for (var i = 0 ; i < effects.Length ; i++)
 			{
-				Effects = (GameObject)Instantiate(effects[i], new Vector3(-1000,-1000,1000), Quaternion.Euler( 0, 0, 0));
-				Destroy(Effects, 1.0f); // delete after 1 second and let level in memory
+				var effect = Instantiate(effects[i], new Vector3(-1000,-1000,1000), Quaternion.Euler( 0, 0, 0));
+				Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 			}
 			
 			activePlatform = null;
@@ -869,9 +864,8 @@ public class boyController : MonoBehaviour
 				}
 				
 				// On garde le personnage en Z à une position fixe
-				var Zpos = ReferenceZ;
 				Vector3 newPosition = this.transform.position;
-				newPosition.z = Zpos;
+				newPosition.z = ReferenceZ;
 				
 				this.transform.position = newPosition;
 				
@@ -1158,15 +1152,13 @@ public class boyController : MonoBehaviour
 			var effect = Instantiate(effects[effectToPlay], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler( 0, 0, 0));
 			Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 			
-			var X = this.transform.position.x;
-			var Camera = MainCamera.position;
-			Camera.x = X;
-			MainCamera.position = Camera;
+			var CameraPos = MainCamera.position;
+			CameraPos.x = this.transform.position.x;
+			MainCamera.position = CameraPos;
 				
-			var Y = this.transform.position.y;
-			Camera = MainCamera.position;
-			Camera.y = Y;
-			MainCamera.position = Camera;
+			CameraPos = MainCamera.position;
+			CameraPos.y = this.transform.position.y;
+			MainCamera.position = CameraPos;
 			
 			PlayerState = -1;
 			falltime = 0;
@@ -1194,15 +1186,13 @@ public class boyController : MonoBehaviour
 			// Remise à 0 de la marche
 			walkMode = 0;
 			
-			X = this.transform.position.x;
-			Camera = MainCamera.position;
-			Camera.x = X;
-			MainCamera.position = Camera;
+			CameraPos = MainCamera.position;
+			CameraPos.x = this.transform.position.x;
+			MainCamera.position = CameraPos;
 				
-			Y = this.transform.position.y;
-			Camera = MainCamera.position;
-			Camera.y = Y;
-			MainCamera.position = Camera;
+			CameraPos = MainCamera.position;
+			CameraPos.y = this.transform.position.y;
+			MainCamera.position = CameraPos;
 			
 			yield return new WaitForSeconds(0.5f);
 			
@@ -1319,32 +1309,32 @@ public class boyController : MonoBehaviour
 				
 				if(prefabName == "Munition_Banana")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[0], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[0], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 0;
 				}
 				else if(prefabName == "Munition_Cerise")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[1], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[1], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 1;
 				}
 				else if(prefabName == "Munition_Pineapple")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[2], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[2], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 2;
 				}
 				else if(prefabName == "Munition_Poire")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[3], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[3], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 3;
 				}
 				else if(prefabName == "Munition_Pomme")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[4], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[4], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 4;
 				}
 				else if(prefabName == "Munition_Watermelon")
 				{
-					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[5], new Vector3(munitionsObject.transform.position.x, munitionsObject.transform.position.y, munitionsObject.transform.position.z), Quaternion.Euler(-90, 0, 0));
+					actualMunitionsObject = (GameObject)Instantiate(MunitionsToThrow[5], munitionsObject.transform.position, Quaternion.Euler(-90, 0, 0));
 					ActualMunition = 5;
 				}
 				
@@ -1578,10 +1568,9 @@ public class boyController : MonoBehaviour
 			else if(currentLevel == 5)
 				PlayerPrefs.SetInt("STONE_SHROOM", 1);
 			
-			GameObject winEffects = null;
-			winEffects = (GameObject)Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
-			winEffects = (GameObject)Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
-			winEffects = (GameObject)Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+			Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
+			Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+			Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
 			
 			// Wesh la vieille bombe tourne dans le bad
 			this.animation.Play("happy");
@@ -1595,9 +1584,9 @@ public class boyController : MonoBehaviour
 			
 			if(!isSonyEricssonDevice)
 			{
-				winEffects = (GameObject)Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
-				winEffects = (GameObject)Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
-				winEffects = (GameObject)Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+				Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
+				Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+				Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
 			}
 			
 			// Wesh la vieille bombe chill
