@@ -122,7 +122,7 @@ public class boyController : MonoBehaviour
 		Vector3 difference;
 		
 		// Message State
-		string myLevelName;
+		string tappedName;
 		string colliderName;
 		protected AndroidJavaClass  player;
 		protected AndroidJavaObject activity;
@@ -886,13 +886,13 @@ public class boyController : MonoBehaviour
 					MunitionsCounter.text = "" + Munitions;
 					
 					var actualDirection = this.transform.localEulerAngles.y;
-					var temp = (GameObject)Instantiate(MunitionsThrown[ActualMunition], new Vector3(ThrowHand.position.x + 0.41f, ThrowHand.position.y - 0.35f, ThrowHand.position.z), Quaternion.Euler(-90,0,0));
+					var fruit = (GameObject)Instantiate(MunitionsThrown[ActualMunition], new Vector3(ThrowHand.position.x + 0.41f, ThrowHand.position.y - 0.35f, ThrowHand.position.z), Quaternion.Euler(-90,0,0));
 					
-					temp.transform.parent = ThrowHand;
+					fruit.transform.parent = ThrowHand;
 					this.animation.CrossFade ("throwing", 0.1f);
 					
 					// Appel de l'effet
-					StartCoroutine(throwFruit(temp, (int)actualDirection));
+					StartCoroutine(throwFruit(fruit, (int)actualDirection));
 				}
 				
 				// Vérifier si le joueur ne s'envole pas
@@ -1084,26 +1084,26 @@ public class boyController : MonoBehaviour
 		public virtual void On_SimpleTap(Gesture gesture) {
 			if(gesture.pickObject)
 			{
-				 myLevelName = gesture.pickObject.name;
+				 tappedName = gesture.pickObject.name;
 				 
-				 if(PlayerState == 1 && myLevelName == "Hand")
+				 if(PlayerState == 1 && tappedName == "Hand")
 				 {
 					compteurFall --;
 					
-					var handLetter = 0;
+					var handSide = 0;
 					
 					if(HandFall.transform.localPosition.x < 0)
-						handLetter = 1;
+						handSide = 1;
 					else
-						handLetter = 0;
+						handSide = 0;
 					
 					var localPos = HandFall.transform.localPosition;
 					localPos.y = 3.75f;
 					HandFall.transform.localPosition = localPos;
 					
-					HandFall.renderer.material.mainTexture = Hands[handLetter];
+					HandFall.renderer.material.mainTexture = Hands[handSide];
 					
-					if(handLetter == 0)
+					if(handSide == 0)
 					{
 						HandFall.transform.localPosition = new Vector3(-10, HandFall.transform.localPosition.y, HandFall.transform.localPosition.z);
 					}
@@ -1112,13 +1112,13 @@ public class boyController : MonoBehaviour
 						HandFall.transform.localPosition = new Vector3(11.5f, HandFall.transform.localPosition.y, HandFall.transform.localPosition.z);
 					}
 				 }
-				 else if(myLevelName == "Presentation")
+				 else if(tappedName == "Presentation")
 				 {
 				 	Presentation.transform.position = new Vector3(Presentation.transform.position.x, 100, Presentation.transform.position.z);
 				 }
 				
 				// Musique ON/OFF
-				else if(myLevelName == "Sound")
+				else if(tappedName == "Sound")
 				{
 					
 					AudioSource[] ASs = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
@@ -1421,11 +1421,11 @@ public class boyController : MonoBehaviour
 				localPos.y = 3.75f;
 				HandFall.transform.localPosition = localPos;
 				
-				var handLetter = (int)Mathf.Floor(Random.value*2);
+				var handSide = (int)Mathf.Floor(Random.value*2);
 				
-				HandFall.renderer.material.mainTexture = Hands[handLetter];
+				HandFall.renderer.material.mainTexture = Hands[handSide];
 				
-				if(handLetter == 0)
+				if(handSide == 0)
 				{
 					HandFall.transform.localPosition = new Vector3(-10, HandFall.transform.localPosition.y, HandFall.transform.localPosition.z);
 				}

@@ -63,9 +63,9 @@ public class title : MonoBehaviour {
 			// On these models every object named "LOD" is removed, not only those in this scene's
 			// hierarchy.
 			GameObject[] objectarray= GameObject.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-			foreach(GameObject ha in objectarray)
-				if(ha.name == "LOD")
-					Destroy(ha);
+			foreach(GameObject go in objectarray)
+				if(go.name == "LOD")
+					Destroy(go);
 		}
 		else
 		{
