@@ -59,7 +59,7 @@ public class boyController : MonoBehaviour
 		int joyJump = 0;
 		int joyThrow = 0;
 		int joyVisible = 0;
-		Vector3 joyMove = new Vector3();
+		Vector3 joyMove = Vector3.zero;
 		
 		public JoystickCircle joystickCircle;
 		public JoystickCircleForWeb joystickSingle;
@@ -262,7 +262,7 @@ public class boyController : MonoBehaviour
 			
 			for (var i = 0 ; i < effects.Length ; i++)
 			{
-				var effect = Instantiate(effects[i], new Vector3(-1000,-1000,1000), Quaternion.Euler( 0, 0, 0));
+				var effect = Instantiate(effects[i], new Vector3(-1000,-1000,1000), Quaternion.identity);
 				Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 			}
 			
@@ -370,7 +370,7 @@ public class boyController : MonoBehaviour
 			joyVertical = 0;
 			joyJump = 0;
 			
-			joyMove = new Vector3(0,0,0);
+			joyMove = Vector3.zero;
 			
 			// Input depuis le pad
 			if(isWindows)
@@ -903,7 +903,7 @@ public class boyController : MonoBehaviour
 			}
 			else if(PlayerState == 2)
 			{
-				moveDirection = new Vector3(0, 0, 0);
+				moveDirection = Vector3.zero;
 				
 				moveDirection.y = moveDirection.y - gravity * Time.deltaTime * 2.1f;
 				
@@ -1149,7 +1149,7 @@ public class boyController : MonoBehaviour
 			if(PlayerState == -1)
 				yield break;
 			
-			var effect = Instantiate(effects[effectToPlay], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler( 0, 0, 0));
+			var effect = Instantiate(effects[effectToPlay], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.identity);
 			Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 			
 			var CameraPos = MainCamera.position;
@@ -1297,7 +1297,7 @@ public class boyController : MonoBehaviour
 				
 				spawn = collision.gameObject;
 				
-				var effect = Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler( 0, 0, 0));
+				var effect = Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.identity);
 				Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 			}
 			else if(colliderName == "Munitions")
@@ -1365,7 +1365,7 @@ public class boyController : MonoBehaviour
 					
 					contactEnnemiCallback = 1;
 					
-					var effect = Instantiate(effects[2], new Vector3(this.transform.position.x, this.transform.position.y, -26), Quaternion.Euler( 0, 0, 0));
+					var effect = Instantiate(effects[2], new Vector3(this.transform.position.x, this.transform.position.y, -26), Quaternion.identity);
 					Destroy(effect, 1.0f); // delete after 1 second and let level in memory
 				}
 				
@@ -1568,9 +1568,9 @@ public class boyController : MonoBehaviour
 			else if(currentLevel == 5)
 				PlayerPrefs.SetInt("STONE_SHROOM", 1);
 			
-			Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
-			Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
-			Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+			Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.identity);
+			Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.identity);
+			Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.identity);
 			
 			// Wesh la vieille bombe tourne dans le bad
 			this.animation.Play("happy");
@@ -1584,9 +1584,9 @@ public class boyController : MonoBehaviour
 			
 			if(!isSonyEricssonDevice)
 			{
-				Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.Euler(0, 0, 0));
-				Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
-				Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.Euler(0, 0, 0));
+				Instantiate(effects[1], new Vector3(this.transform.position.x, this.transform.position.y + 10, -7), Quaternion.identity);
+				Instantiate(effects[3], new Vector3(this.transform.position.x - 5, this.transform.position.y + 5, -7), Quaternion.identity);
+				Instantiate(effects[4], new Vector3(this.transform.position.x + 5, this.transform.position.y + 5, -7), Quaternion.identity);
 			}
 			
 			// Wesh la vieille bombe chill
