@@ -112,8 +112,4 @@ public class story : MonoBehaviour {
 		else if(currentLevel == 5 )
 			Application.LoadLevel("level_shroomtown");
 	}
-
-	public virtual void Main () {
-	
-	}
 }

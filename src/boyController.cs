@@ -1719,6 +1719,4 @@ public class boyController : MonoBehaviour
 			localPos.y = 20;
 			Presentation.transform.localPosition = localPos;
 		}
-		
-		public virtual void Main () {}
 	}

@@ -53,8 +53,4 @@ public class joystickJump : MonoBehaviour {
 			CurrentItem.pixelInset = inset;
 		}
 	}
-	
-	public virtual void Main () {
-	
-	}
 }

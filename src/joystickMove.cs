@@ -53,8 +53,4 @@ public class joystickMove : MonoBehaviour {
 			CurrentItem.pixelInset = inset;
 		}
 	}
-	
-	public virtual void Main () {
-	
-	}
 }

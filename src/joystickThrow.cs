@@ -53,8 +53,4 @@ public class joystickThrow : MonoBehaviour {
 			CurrentItem.pixelInset = inset;
 		}
 	}
-	
-	public virtual void Main () {
-	
-	}
 }

@@ -183,8 +183,4 @@ public class theend : MonoBehaviour {
 		PlayerPrefs.SetFloat("SAVE_LEVEL_5y", 0);
 		Application.LoadLevel("title");
 	}
-
-	public virtual void Main () {
-	
-	}
 }
