@@ -232,8 +232,8 @@ public class boyController : MonoBehaviour
 			
 			// Initialize from save
 			currentLevel = PlayerPrefs.GetInt("CURRENT_LEVEL");
-			var xPos = PlayerPrefs.GetFloat("SAVE_LEVEL_" + (currentLevel).ToString() + "x");
-			var yPos = PlayerPrefs.GetFloat("SAVE_LEVEL_" + (currentLevel).ToString() + "y");
+			var xPos = PlayerPrefs.GetFloat("SAVE_LEVEL_" + currentLevel + "x");
+			var yPos = PlayerPrefs.GetFloat("SAVE_LEVEL_" + currentLevel + "y");
 			
 			if((xPos != 0) && (yPos != 0))
 			{
@@ -1290,10 +1290,10 @@ public class boyController : MonoBehaviour
 				spawn.gameObject.name = "OldCheckPoint";
 				collision.gameObject.name = "Spawn";
 				
-				PlayerPrefs.SetFloat("SAVE_LEVEL_" + (currentLevel).ToString() + "x", collision.transform.position.x);
-				PlayerPrefs.SetFloat("SAVE_LEVEL_" + (currentLevel).ToString() + "y", collision.transform.position.y);
+				PlayerPrefs.SetFloat("SAVE_LEVEL_" + currentLevel + "x", collision.transform.position.x);
+				PlayerPrefs.SetFloat("SAVE_LEVEL_" + currentLevel + "y", collision.transform.position.y);
 				
-				PlayerPrefs.SetInt("MUNITIONS_" + (currentLevel).ToString(), Munitions);
+				PlayerPrefs.SetInt("MUNITIONS_" + currentLevel, Munitions);
 				
 				spawn = collision.gameObject;
 				
